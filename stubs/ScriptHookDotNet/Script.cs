@@ -49,7 +49,7 @@ namespace GTA
 			var e = new KeyEventArgs { Key = key };
 			if(down) {
 				KeyDown?.Invoke(this, e);
-				foreach(var b in bound.ToArray()) if(b.Key == key) b.Value();
+				foreach(var b in bound) if(b.Key == key) b.Value();
 			} else KeyUp?.Invoke(this, e);
 		}
 	}
