@@ -106,7 +106,7 @@ namespace popuplights.net
 		                Wait(50);
 		                doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
 		            }
-		            Function.Call("FORCE_CAR_LIGHTS", myCar, 0);
+		            if(!luzH) Function.Call("FORCE_CAR_LIGHTS", myCar, 0);
 		            
 		            // Holding the hotkey while the lights are on counts one press per second; once
 		            // two presses are counted, the panel is closed and the lights are forced.
@@ -135,7 +135,7 @@ namespace popuplights.net
 		                doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
 		            }
 		            dianoche = false;
-		            Function.Call("FORCE_CAR_LIGHTS", myCar , 1 );
+		            Function.Call("FORCE_CAR_LIGHTS", myCar , 0 );
 		        }
 			}
 		}
@@ -170,7 +170,7 @@ namespace popuplights.net
 		        	luzH = false;
 		        } else if( (!myCar.LightsOn && !luzH && doorangle > 0.0f ) && dianoche ) {
 		        	dianoche = false;
-		        	Function.Call("FORCE_CAR_LIGHTS", Player.Character.CurrentVehicle  , 2 );
+		        	Function.Call("FORCE_CAR_LIGHTS", Player.Character.CurrentVehicle  , 0 );
 		        	while( doorangle > 0.0f ) {
 		        	    Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle - 0.101 );
 		        	    Wait (50);

@@ -32,7 +32,7 @@ public class PopUpTests
 	public void LightsRaiseAndLowerThePanel()
 	{
 		Assert.Equal(Open + "on forced 0", Play("lights on", "tick"));
-		Assert.Equal(Shut + "off forced 1", Play("lights off", "tick"));
+		Assert.Equal(Shut + "off forced 0", Play("lights off", "tick"));
 		Assert.Equal(Open + "on forced 0", Play("lights on", "tick"));
 	}
 
@@ -41,6 +41,7 @@ public class PopUpTests
 	{
 		Assert.Equal(Open + "on forced 2", Play("press H", "release H"));
 		Assert.Equal(Shut + "off forced 0", Play("press H", "release H"));
+		Assert.Equal(Open + "on forced 2", Play("press H", "release H", "tick"));
 	}
 
 	[Fact]

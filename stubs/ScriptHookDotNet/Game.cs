@@ -37,7 +37,7 @@ namespace GTA
 			int n = 1;
 			if(w.Length == 2 && w[0] == "enter") Player.Character.CurrentVehicle = new Vehicle { Model = new Model(arg) };
 			else if(w.Length == 1 && w[0] == "leave") Player.Character.CurrentVehicle = null;
-			else if(car != null && w.Length == 2 && w[0] == "lights" && (arg == "on" || arg == "off")) car.LightsOn = arg == "on";
+			else if(car != null && w.Length == 2 && w[0] == "lights" && (arg == "on" || arg == "off")) car.GameLights = arg == "on";
 			else if(w.Length == 2 && (w[0] == "press" || w[0] == "release") && Enum.TryParse(arg, true, out key)) {
 				if(w[0] == "press") held.Add(key); else held.Remove(key);
 				foreach(var s in scripts) s.RaiseKey(key, w[0] == "press");
@@ -73,9 +73,10 @@ namespace GTA
 	public class Vehicle
 	{
 		public Model Model;
-		public bool LightsOn;
-		// The last mode of FORCE_CAR_LIGHTS: 0, the game's, at first.
+		// The lights as the game would have them, and the last mode of FORCE_CAR_LIGHTS: 0, the game's, at first.
+		internal bool GameLights;
 		public int Forced;
+		public bool LightsOn { get { return Forced == 0 ? GameLights : Forced == 2; } }
 		internal readonly CarDoor[] Doors = Enumerable.Range(0, 6).Select(i => new CarDoor()).ToArray();
 
 		public CarDoor Door(VehicleDoor door)
@@ -113,11 +114,8 @@ namespace GTA.Native
 			var car = args[0] as Vehicle;
 			if(car == null) return;
 			if(name == "CONTROL_CAR_DOOR") car.Door((VehicleDoor)Convert.ToInt32(args[1])).Angle = Math.Max(0f, Math.Min(1f, Convert.ToSingle(args[3])));
-			else {
-				// 1 switches the lights off, 2 on, 0 hands them back to the game as they are.
-				car.Forced = Convert.ToInt32(args[1]);
-				if(car.Forced != 0) car.LightsOn = car.Forced == 2;
-			}
+			// 1 keeps the lights off, 2 on, 0 hands them back to the game.
+			else car.Forced = Convert.ToInt32(args[1]);
 		}
 	}
 }
