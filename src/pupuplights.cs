@@ -27,8 +27,8 @@ namespace popuplights.net
 		public pupuplights()
 		{
 			Tick += AutoPopUpLights;
-			KeyUp += this.GohsT;
-			KeyDown += this.GohsTecnique;
+			KeyUp += this.HotkeyUp;
+			KeyDown += this.HotkeyDown;
 			Tick += CheckCar;
 		    NumberModel = 1;
 		    doortime = 0;
@@ -179,14 +179,14 @@ namespace popuplights.net
 		        }
 		    }
 		}
-		private void GohsTecnique(System.Object sender, GTA.KeyEventArgs e) {
+		private void HotkeyDown(System.Object sender, GTA.KeyEventArgs e) {
             // KeyDown flips luzH only while the panel was auto-raised with the lights on.
             if(Exists(myCar) && myCar.Model == CarModel && dianoche && myCar.LightsOn && e.Key == Key1) {
                 luzH = !luzH;
             }
         }
 	   	
-        private void GohsT(System.Object sender, GTA.KeyEventArgs e) {
+        private void HotkeyUp(System.Object sender, GTA.KeyEventArgs e) {
         	// KeyUp clears the press count and the auto-raise flag after a long hold has been
         	// registered.
         	if(Exists(myCar) && myCar.Model == CarModel && Count > 1 && dianoche && e.Key == Key1)
