@@ -77,7 +77,7 @@ namespace popuplights.net
                     }
                     // The door angle is refreshed on every tick, so later loops start from the
                     // panel's actual position.
-                    doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+                    doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
                     AutoPopUp = true;
                 } else { 
                 	NumberModel += 1;
@@ -104,7 +104,7 @@ namespace popuplights.net
 					while( doorangle < 1f ) {
 		                Function.Call("CONTROL_CAR_DOOR", myCar, DoorID, true, myCar.Door((VehicleDoor)DoorStr).Angle + 0.101 );
 		                Wait(50);
-		                doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+		                doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 		            }
 		            if(!luzH) Function.Call("FORCE_CAR_LIGHTS", myCar, 0);
 		            
@@ -120,7 +120,7 @@ namespace popuplights.net
 		            	while( doorangle > 0.0f ) {
 		                	Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle - 0.101 );
 		                	Wait(50);
-		                	doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+		                	doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 		            	}
 		            	luzH = true;
 		            }
@@ -132,7 +132,7 @@ namespace popuplights.net
 		            while( doorangle > 0.0f ) {
 		                Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle - 0.101 );
 		                Wait(50);
-		                doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+		                doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 		            }
 		            dianoche = false;
 		            Function.Call("FORCE_CAR_LIGHTS", myCar , 0 );
@@ -153,7 +153,7 @@ namespace popuplights.net
 			            while( doorangle > 0.0f ) {
 			                Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle - 0.101 );
 			                Wait (50);
-			                doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+			                doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 			            }
 			            Function.Call("FORCE_CAR_LIGHTS", Player.Character.CurrentVehicle , 0 );
 				    } else if(doorangle < 1.0f) {
@@ -161,7 +161,7 @@ namespace popuplights.net
 				        while( doorangle < 1.0f ) {
 				            Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle + 0.101 );
 				            Wait (50);
-				            doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+				            doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 				        }
 				        Function.Call("FORCE_CAR_LIGHTS", Player.Character.CurrentVehicle , 2 );
 				    }
@@ -174,7 +174,7 @@ namespace popuplights.net
 		        	while( doorangle > 0.0f ) {
 		        	    Function.Call("CONTROL_CAR_DOOR", myCar , DoorID , true, myCar.Door((VehicleDoor)DoorStr).Angle - 0.101 );
 		        	    Wait (50);
-		        	    doorangle = (float)myCar.Door((VehicleDoor)DoorStr).Angle;
+		        	    doorangle = myCar.Door((VehicleDoor)DoorStr).Angle;
 		        	}
 		        }
 		    }
